@@ -49,7 +49,7 @@ static Master masters[16];
 static const uint16_t objectIndex[7] = { 0x603F, 0x6041, 0x6061, 0x6064, 0x606C, 0x6077, 0x6081 };
 static const uint8_t  objectLen[7]   = { 2, 2, 1, 4, 4, 2, 4 };
 
-static uint16_t StatusWord(const Drive *d)
+static uint16_t StatusBits(const Drive *d)
 {
     return (uint16_t)(d->ready | (d->servo ? 0x6 : 0) | (d->alarm ? 0x8 : 0) | (d->velocity == 0 ? 0x400 : 0));
 }
@@ -57,7 +57,7 @@ static uint16_t StatusWord(const Drive *d)
 static void Objects(const Drive *d, uint32_t *values)
 {
     values[0] = d->alarm;
-    values[1] = StatusWord(d);
+    values[1] = StatusBits(d);
     values[2] = d->mode;
     values[3] = (uint32_t)d->position;
     values[4] = (uint32_t)d->velocity;
@@ -124,6 +124,16 @@ static uint16_t FindList(uint8_t ModuleID, uint8_t NodeNum, const uint8_t *Node_
     }
     return CPM_NoError;
 }
+
+/* Finds the drive with find() and runs the statements on it, d, when the checks pass; returns their status. */
+#define ON_DRIVE(find, ...)                         \
+    Drive *d;                                       \
+    uint16_t err = find(ModuleID, Node, &d);        \
+    if (err == CPM_NoError)                         \
+    {                                               \
+        __VA_ARGS__                                 \
+    }                                               \
+    return err
 
 static Drive *ListedDrive(uint8_t ModuleID, const uint8_t *Node_IDs, int i)
 {
@@ -201,24 +211,12 @@ uint16_t CPMotor_AddMotor(uint8_t ModuleID, uint8_t Node, uint16_t DelayTime, ui
 
 uint16_t CPMotor_CloseMotor(uint8_t ModuleID, uint8_t Node)
 {
-    Drive *d;
-    uint16_t err = FindDrive(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        memset(d, 0, sizeof(Drive));
-    }
-    return err;
+    ON_DRIVE(FindDrive, memset(d, 0, sizeof(Drive)););
 }
 
 uint16_t CPMotor_InitMotor(uint8_t ModuleID, uint8_t Node, uint16_t PDOTimer)
 {
-    Drive *d;
-    uint16_t err = FindDrive(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        d->ready = 1;
-    }
-    return err;
+    ON_DRIVE(FindDrive, d->ready = 1;);
 }
 
 //-------------------------------------------------------------------
@@ -242,77 +240,39 @@ uint16_t CPMotor_Servo_ON_OFF(uint8_t ModuleID, uint8_t Node, uint8_t ServoFlag)
 
 uint16_t CPMotor_IsServoON(uint8_t ModuleID, uint8_t Node, uint8_t *IsServoON)
 {
-    Drive *d;
-    uint16_t err = FindDrive(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        *IsServoON = d->servo;
-    }
-    return err;
+    ON_DRIVE(FindDrive, *IsServoON = d->servo;);
 }
 
 uint16_t CPMotor_Servo_Reset(uint8_t ModuleID, uint8_t Node, uint8_t ResetType)
 {
-    Drive *d;
-    uint16_t err = FindDrive(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        d->alarm = 0;
-        d->servo = 0;
-        d->velocity = 0;
-        d->torque = 0;
-    }
-    return err;
+    ON_DRIVE(FindDrive, d->alarm = 0; d->servo = 0; d->velocity = 0; d->torque = 0;);
 }
 
 uint16_t CPMotor_MotorStatus(uint8_t ModuleID, uint8_t Node, uint8_t *CurrMode, uint8_t *IsServoReady,
-                             uint8_t *IsFault, uint8_t *IsWarning, uint8_t *IsDone, uint16_t *StatusWord_)
+                             uint8_t *IsFault, uint8_t *IsWarning, uint8_t *IsDone, uint16_t *StatusWord)
 {
-    Drive *d;
-    uint16_t err = FindDrive(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        *CurrMode = d->mode;
-        *IsServoReady = d->ready;
-        *IsFault = d->alarm ? 1 : 0;
-        *IsWarning = 0;
-        *IsDone = d->velocity == 0;
-        *StatusWord_ = StatusWord(d);
-    }
-    return err;
+    ON_DRIVE(FindDrive, *CurrMode = d->mode;
+                        *IsServoReady = d->ready;
+                        *IsFault = d->alarm ? 1 : 0;
+                        *IsWarning = 0;
+                        *IsDone = d->velocity == 0;
+                        *StatusWord = StatusBits(d););
 }
 
 uint16_t CPMotor_ServoDOStatus(uint8_t ModuleID, uint8_t Node, uint32_t *DO_Status)
 {
-    Drive *d;
-    uint16_t err = FindDrive(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        *DO_Status = d->ready | (uint32_t)d->servo << 1 | (d->velocity == 0 ? 0x4u : 0) | (d->alarm ? 0x8u : 0);
-    }
-    return err;
+    ON_DRIVE(FindDrive, *DO_Status = d->ready | (uint32_t)d->servo << 1 | (d->velocity == 0 ? 0x4u : 0)
+                                 | (d->alarm ? 0x8u : 0););
 }
 
 uint16_t CPMotor_ServoAlarm(uint8_t ModuleID, uint8_t Node, uint16_t *Alarm)
 {
-    Drive *d;
-    uint16_t err = FindDrive(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        *Alarm = d->alarm;
-    }
-    return err;
+    ON_DRIVE(FindDrive, *Alarm = d->alarm;);
 }
 
 uint16_t CPMotor_ResetAlarm(uint8_t ModuleID, uint8_t Node)
 {
-    Drive *d;
-    uint16_t err = FindDrive(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        d->alarm = 0;
-    }
-    return err;
+    ON_DRIVE(FindDrive, d->alarm = 0;);
 }
 
 //-------------------------------------------------------------------
@@ -320,62 +280,28 @@ uint16_t CPMotor_ResetAlarm(uint8_t ModuleID, uint8_t Node)
 
 uint16_t CPMotor_MotionStop(uint8_t ModuleID, uint8_t Node, uint32_t DecVal)
 {
-    Drive *d;
-    uint16_t err = FindDrive(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        d->velocity = 0;
-        d->torque = 0;
-    }
-    return err;
+    ON_DRIVE(FindDrive, d->velocity = 0; d->torque = 0;);
 }
 
 uint16_t CPMotor_HM_HomeMove(uint8_t ModuleID, uint8_t Node, uint8_t HomeMethod, uint32_t MaxV, uint32_t FinalV, uint32_t Acceleration)
 {
-    Drive *d;
-    uint16_t err = FindMoving(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        d->mode = 6;
-        d->position = 0;
-    }
-    return err;
+    ON_DRIVE(FindMoving, d->mode = 6; d->position = 0;);
 }
 
 uint16_t CPMotor_PP_CurrentPosition(uint8_t ModuleID, uint8_t Node, int32_t *PositionVal)
 {
-    Drive *d;
-    uint16_t err = FindDrive(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        *PositionVal = d->position;
-    }
-    return err;
+    ON_DRIVE(FindDrive, *PositionVal = d->position;);
 }
 
 uint16_t CPMotor_PP_MotionMove(uint8_t ModuleID, uint8_t Node, uint8_t IsChangeImmediately, uint8_t IsAbsolute,
                                int32_t TargetPosition, uint32_t AccVal, uint32_t Velocity, uint32_t DecVal)
 {
-    Drive *d;
-    uint16_t err = FindMoving(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        d->mode = 1;
-        Place(d, IsAbsolute, TargetPosition);
-        d->profileVelocity = Velocity;
-    }
-    return err;
+    ON_DRIVE(FindMoving, d->mode = 1; Place(d, IsAbsolute, TargetPosition); d->profileVelocity = Velocity;);
 }
 
 uint16_t CPMotor_PP_SetVelocity(uint8_t ModuleID, uint8_t Node, uint32_t AccVal, uint32_t Velocity, uint32_t DecVal)
 {
-    Drive *d;
-    uint16_t err = FindDrive(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        d->profileVelocity = Velocity;
-    }
-    return err;
+    ON_DRIVE(FindDrive, d->profileVelocity = Velocity;);
 }
 
 uint16_t CPMotor_PP_JOGMove(uint8_t ModuleID, uint8_t Node, int32_t JogPulse, uint32_t ACCVal, uint32_t JogVelocity, uint32_t DECVal)
@@ -385,14 +311,7 @@ uint16_t CPMotor_PP_JOGMove(uint8_t ModuleID, uint8_t Node, int32_t JogPulse, ui
 
 uint16_t CPMotor_PV_MotionMove(uint8_t ModuleID, uint8_t Node, uint32_t AccVal, int32_t TargetVelocity, uint32_t DecVal)
 {
-    Drive *d;
-    uint16_t err = FindMoving(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        d->mode = 3;
-        d->velocity = TargetVelocity;
-    }
-    return err;
+    ON_DRIVE(FindMoving, d->mode = 3; d->velocity = TargetVelocity;);
 }
 
 uint16_t CPMotor_PV_JOGMove(uint8_t ModuleID, uint8_t Node, uint32_t ACCVal, int32_t JogVelocity, uint32_t DECVal)
@@ -402,24 +321,12 @@ uint16_t CPMotor_PV_JOGMove(uint8_t ModuleID, uint8_t Node, uint32_t ACCVal, int
 
 uint16_t CPMotor_PV_CurrentVelocity(uint8_t ModuleID, uint8_t Node, int32_t *VelocityVal)
 {
-    Drive *d;
-    uint16_t err = FindDrive(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        *VelocityVal = d->velocity;
-    }
-    return err;
+    ON_DRIVE(FindDrive, *VelocityVal = d->velocity;);
 }
 
 uint16_t CPMotor_TorqueLimit(uint8_t ModuleID, uint8_t Node, uint16_t TorqueLimit)
 {
-    Drive *d;
-    uint16_t err = FindDrive(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        d->torqueLimit = TorqueLimit;
-    }
-    return err;
+    ON_DRIVE(FindDrive, d->torqueLimit = TorqueLimit;);
 }
 
 uint16_t CPMotor_PT_MotionMove(uint8_t ModuleID, uint8_t Node, uint32_t TorqueSlope, int32_t TargetTorque)
@@ -444,24 +351,12 @@ uint16_t CPMotor_PT_MotionMove(uint8_t ModuleID, uint8_t Node, uint32_t TorqueSl
 
 uint16_t CPMotor_PT_CurrentTorque(uint8_t ModuleID, uint8_t Node, int32_t *TorqueVal)
 {
-    Drive *d;
-    uint16_t err = FindDrive(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        *TorqueVal = d->torque;
-    }
-    return err;
+    ON_DRIVE(FindDrive, *TorqueVal = d->torque;);
 }
 
 uint16_t CPMotor_ClearPulse(uint8_t ModuleID, uint8_t Node, int32_t ZeroPosition)
 {
-    Drive *d;
-    uint16_t err = FindDrive(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        d->position = ZeroPosition;
-    }
-    return err;
+    ON_DRIVE(FindDrive, d->position = ZeroPosition;);
 }
 
 //-------------------------------------------------------------------
@@ -469,14 +364,7 @@ uint16_t CPMotor_ClearPulse(uint8_t ModuleID, uint8_t Node, int32_t ZeroPosition
 
 uint16_t CPMotor_SYNCInitial(uint8_t ModuleID, uint8_t Node)
 {
-    Drive *d;
-    uint16_t err = FindDrive(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        d->sync = 1;
-        d->mode = 1;
-    }
-    return err;
+    ON_DRIVE(FindDrive, d->sync = 1; d->mode = 1;);
 }
 
 /* Velocities: one profile velocity a node, or NULL for MaxVelocity on all. */
@@ -523,13 +411,7 @@ uint16_t CPMotor_SYNCStop(uint8_t ModuleID, uint8_t NodeNum, uint8_t *Node_IDs)
 
 uint16_t CPMotor_IPInitial(uint8_t ModuleID, uint8_t Node)
 {
-    Drive *d;
-    uint16_t err = FindDrive(ModuleID, Node, &d);
-    if (err == CPM_NoError)
-    {
-        d->mode = 7;
-    }
-    return err;
+    ON_DRIVE(FindDrive, d->mode = 7;);
 }
 
 /* StepNum rows of NodeNum positions; Rel_Abs NULL: all absolute. */
